@@ -209,8 +209,8 @@ public static class Scenes
     // The camera, looking at the middle of the level's first view, and the EventSystem.
     static Camera Basics(float width)
     {
-        GameObject camera = Make("Main Camera", Math.Min(width, 17) / 2, 4);
-        camera.transform.position = new Vector3(camera.transform.position.x, 4, -10);
+        GameObject camera = new GameObject("Main Camera");
+        camera.transform.position = new Vector3(Math.Min(width, 17) / 2, 4, -10);
         Make("EventSystem", 0, 0).AddComponent<EventSystem>();
         return camera.AddComponent<Camera>();
     }

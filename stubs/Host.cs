@@ -64,7 +64,7 @@ namespace UnityEngine
             Input.down.Clear();
             Input.up.Clear();
             Input.touches.RemoveAll(t => t.phase == TouchPhase.Ended);
-            for (int i = 0; i < Input.touches.Count; i++) Input.touches[i] = new Touch { fingerId = Input.touches[i].fingerId, position = Input.touches[i].position, phase = TouchPhase.Stationary };
+            for (int i = 0; i < Input.touches.Count; i++) SetPhase(i, TouchPhase.Stationary);
             input.ForEach(apply => apply());
             input.Clear();
             StartAll();
@@ -110,13 +110,20 @@ namespace UnityEngine
             input.Add(() =>
             {
                 int i = Input.touches.FindIndex(t => t.fingerId == fingerId);
-                if (i >= 0) Input.touches[i] = new Touch { fingerId = fingerId, position = Input.touches[i].position, phase = TouchPhase.Ended };
+                if (i >= 0) SetPhase(i, TouchPhase.Ended);
             });
+        }
+
+        static void SetPhase(int index, TouchPhase phase)
+        {
+            Touch touch = Input.touches[index];
+            touch.phase = phase;
+            Input.touches[index] = touch;
         }
 
         internal static IEnumerable<T> Active<T>()
         {
-            return objects.ToList().Where(o => o.activeInHierarchy && !o.destroyed).SelectMany(o => o.components.OfType<T>().ToList());
+            return objects.ToList().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>().ToList());
         }
 
         internal static void Send(GameObject target, string message, params object[] args)

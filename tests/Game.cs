@@ -44,6 +44,15 @@ static class Game
         Run();
     }
 
+    // A Tutorial run whose last life is lost to the enemy, up to the video offer.
+    public static void LoseTheLastLife()
+    {
+        Play("Tutorial");
+        PlayerPrefs.SetInt("lives", 1);
+        PlaceAt("Enemy");
+        Run(40);
+    }
+
     public static void Run(int frames = 1)
     {
         for (int i = 0; i < frames; i++) Host.Frame();

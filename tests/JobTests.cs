@@ -144,10 +144,7 @@ public class JobTests
     [Fact]
     public void OutOfLivesOffersAVideoOrTheEnd()
     {
-        Game.Play("Tutorial");
-        PlayerPrefs.SetInt("lives", 1);
-        Game.PlaceAt("Enemy");
-        Game.Run(40);
+        Game.LoseTheLastLife();
         Assert.Equal(1, Game.Active("RewardAdUI"));
         Scenes.Click("watch");
         Assert.Contains("ad rewardedVideo", Game.output.ToString());

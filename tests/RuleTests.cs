@@ -162,11 +162,8 @@ public class RuleTests
     [Fact]
     public void OfflineSkipsTheVideos()
     {
-        Game.Play("Tutorial");
+        Game.LoseTheLastLife();
         Application.internetReachability = NetworkReachability.NotReachable;
-        PlayerPrefs.SetInt("lives", 1);
-        Game.PlaceAt("Enemy");
-        Game.Run(40);
         Scenes.Click("watch");
         Assert.Equal("No connection", Game.Get<Text>("AdText").text);
         Assert.Equal(0, PlayerPrefs.GetInt("lives"));
@@ -191,10 +188,7 @@ public class RuleTests
     [Fact]
     public void ASkippedOrFailedVideoOffersAgain()
     {
-        Game.Play("Tutorial");
-        PlayerPrefs.SetInt("lives", 1);
-        Game.PlaceAt("Enemy");
-        Game.Run(40);
+        Game.LoseTheLastLife();
         RewardAd ad = Game.Get<RewardAd>("RewardAdUI");
         foreach (ShowResult result in new[] { ShowResult.Skipped, ShowResult.Failed })
         {
