@@ -1,8 +1,9 @@
 /*
  * Runs the game over scene. A touch or G press fades out, then goes straight to the Menu when
- * there is no network, or otherwise waits for a video ad to be ready, shows it, and loads the Menu
- * from the ad callback whatever the result. Start initializes the Advertisements service so that
- * the readiness loop can finish.
+ * there is no network, or otherwise waits up to adWaitTime seconds for a video ad to be ready,
+ * shows it, and loads the Menu from the ad callback whatever the result; a wait that ends with no
+ * ad counts as failed. Start initializes the Advertisements service so that the readiness loop can
+ * finish.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,7 @@ public class Lose : MonoBehaviour
 
     private string IOSGameId = "YOUR_IOS_GAME_ID";
     private string androidGameId = "YOUR_ANDROID_GAME_ID";
+    private float adWaitTime = 5;
 
     void Start()
     {
@@ -30,6 +32,7 @@ public class Lose : MonoBehaviour
         if ((Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) || Input.GetKeyDown(KeyCode.G))
         {
             StartCoroutine(loadNextLevel());
+            enabled = false;
         }
     }
 
@@ -50,9 +53,17 @@ public class Lose : MonoBehaviour
 
     IEnumerator ShowAdWhenReady()
     {
-        // Yields one frame per check until Advertisement.IsReady reports an ad available.
+        // Yields one frame per check until Advertisement.IsReady reports an ad available, or
+        // handles the ad as failed after adWaitTime seconds.
+        float waited = 0;
         while (!Advertisement.IsReady())
         {
+            if (waited >= adWaitTime)
+            {
+                AdCallbackhandler(ShowResult.Failed);
+                yield break;
+            }
+            waited += Time.deltaTime;
             yield return null;
         }
         // The callback runs when the ad ends, so the scene change is left to it.

@@ -23,7 +23,7 @@ public class Menu : MonoBehaviour
     {
         PlayerPrefs.SetInt("startingLives", (startingLives));
         PlayerPrefs.SetInt("lives", (startingLives));
-        PlayerPrefs.SetInt("coins", 25252525);
+        PlayerPrefs.SetInt("coins", 0);
         fading = fadingObject.GetComponent<Fading>();
     }
 

@@ -151,7 +151,7 @@ using UnityEngine;
                 {
 
                 }
-                else if (!hitRightWall && !inWind)
+                else if (!hitLeftWall && !inWind)
                 {
                     playerBody.velocity = new Vector2(playerBody.velocity.x * .8f, playerBody.velocity.y);
                 }
@@ -325,7 +325,7 @@ using UnityEngine;
                             int fingerId = Input.GetTouch(i).fingerId;
                             currentTouches.Add(new FingerTouch(fingerId, beganXPos));
                         }
-                        else if (Input.GetTouch(i).phase == TouchPhase.Ended)
+                        else if (Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
                         {
                             if (currentTouches.Count != 0)
                             {

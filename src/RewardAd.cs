@@ -14,6 +14,7 @@ public class RewardAd : MonoBehaviour
     bool testing = true;
     private string IOSGameId = "YOUR_IOS_GAME_ID";
     private string androidGameId = "YOUR_ANDROID_GAME_ID";
+    private float adWaitTime = 5;
 
     public void Start()
     {
@@ -25,6 +26,7 @@ public class RewardAd : MonoBehaviour
         UIText.text = "Loading video...\nplease wait.";
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
+            StopAllCoroutines();
             StartCoroutine(ShowAdWhenReady());
 
             musicPlayer.Pause();
@@ -49,8 +51,15 @@ public class RewardAd : MonoBehaviour
 
     IEnumerator ShowAdWhenReady()
     {
+        float waited = 0;
         while (!Advertisement.IsReady())
         {
+            if (waited >= adWaitTime)
+            {
+                AdCallbackhandler(ShowResult.Failed);
+                yield break;
+            }
+            waited += Time.deltaTime;
             yield return null;
             print("ad not ready, returning null");
         }

@@ -22,6 +22,7 @@ public class Win : MonoBehaviour
     private string IOSGameId = "YOUR_IOS_GAME_ID";
     private string androidGameId = "YOUR_ANDROID_GAME_ID";
     private bool finishedAnim;
+    private float adWaitTime = 5;
 
 
     // Start is called before the first frame update
@@ -53,6 +54,7 @@ public class Win : MonoBehaviour
         {
             if (finishedAnim)
             {
+                finishedAnim = false;
                 if (Application.internetReachability != NetworkReachability.NotReachable)
                 {
                     StartCoroutine(ShowAdWhenReady());
@@ -90,7 +92,7 @@ public class Win : MonoBehaviour
             {
                 int x = -80;
                 Vector3 position = new Vector3(x + 50 * (i), 0f, -3.227374f);
-                Quaternion nothing = new Quaternion(0, 0, 0, 0);
+                Quaternion nothing = Quaternion.identity;
                 GameObject prefabWithImage = (i > trueScore - 1) ? starInactive : starActive;
                 GameObject obj = Instantiate(prefabWithImage, position, nothing) as GameObject;
                 obj.transform.SetParent(parents[j], false);
@@ -108,8 +110,15 @@ public class Win : MonoBehaviour
 
     IEnumerator ShowAdWhenReady()
     {
+        float waited = 0;
         while (!Advertisement.IsReady())
         {
+            if (waited >= adWaitTime)
+            {
+                AdCallbackhandler(ShowResult.Failed);
+                yield break;
+            }
+            waited += Time.deltaTime;
             yield return null;
         }
 

@@ -142,7 +142,7 @@ namespace UnityEngine
 
         static void Each(string message)
         {
-            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(b => b.started)) behaviour.Send(message, null);
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(b => b.started && b.enabled)) behaviour.Send(message, null);
         }
 
         // Runs a coroutine up to its first yield; it resumes in later frames, after Update.
@@ -151,6 +151,11 @@ namespace UnityEngine
             Routine routine = new Routine { body = body, owner = owner, lastFrame = frame };
             routines.Add(routine);
             Advance(routine);
+        }
+
+        internal static void StopCoroutines(GameObject owner)
+        {
+            routines.RemoveAll(r => r.owner == owner);
         }
 
         static void Advance(Routine routine)

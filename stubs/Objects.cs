@@ -55,10 +55,18 @@ namespace UnityEngine
     public class MonoBehaviour : Component
     {
         internal bool started;
+        // A disabled behaviour gets no FixedUpdate or Update; its coroutines go on.
+        public bool enabled = true;
 
         public void StartCoroutine(IEnumerator routine)
         {
             Host.StartCoroutine(routine, gameObject);
+        }
+
+        // Stops the coroutines started on this behaviour's object.
+        public void StopAllCoroutines()
+        {
+            Host.StopCoroutines(gameObject);
         }
 
         public static void print(object message)

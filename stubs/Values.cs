@@ -55,6 +55,8 @@ namespace UnityEngine
             this.z = z;
             this.w = w;
         }
+
+        public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
     }
 
     public struct Color

@@ -1,4 +1,6 @@
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -9,10 +11,11 @@ public class JobTests
     public void MenuStartsARun()
     {
         Game.Load("Menu");
+        PlayerPrefs.SetInt("coins", 7);
         Game.Run();
         Assert.Equal(3, PlayerPrefs.GetInt("startingLives"));
         Assert.Equal(3, PlayerPrefs.GetInt("lives"));
-        Assert.Equal(25252525, PlayerPrefs.GetInt("coins"));
+        Assert.Equal(0, PlayerPrefs.GetInt("coins"));
         Host.Press(KeyCode.G);
         Game.Run(30);
         Assert.Equal("Menu", Game.Scene);
@@ -170,6 +173,15 @@ public class JobTests
         Game.Run();
         Assert.Contains("ad video", Game.output.ToString());
         Assert.Equal("Menu", Game.Scene);
+
+        // An ad service that never gets ready still lets the game go on to the Menu.
+        Game.Load("Lose");
+        Game.Run();
+        typeof(Advertisement).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Game.Tap();
+        Game.Run(300);
+        Assert.Equal("Menu", Game.Scene);
+        Assert.Contains("failed", Game.output.ToString());
     }
 
     [Fact]
