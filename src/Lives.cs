@@ -24,8 +24,7 @@ public class Lives : MonoBehaviour
             // Icons sit 30 units apart starting at 15, so icon 3 is at x 105. SetParent with false
             // keeps these as local values under this object.
             Vector3 iconPosAnchored = new Vector3((15 + 30 * i), 0, -3.227374f);
-            Quaternion iconRot = Quaternion.identity;
-            GameObject lifeAdded = Instantiate(livesIcon, iconPosAnchored, iconRot);
+            GameObject lifeAdded = Instantiate(livesIcon, iconPosAnchored, Quaternion.identity);
             lifeAdded.transform.SetParent(this.transform, false);
             iconList[i] = lifeAdded;
 

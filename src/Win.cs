@@ -90,11 +90,9 @@ public class Win : MonoBehaviour
             percentageList[j].text = section_scores[j] + "%";
             for (int i = 0; i < 5; i++)
             {
-                int x = -80;
-                Vector3 position = new Vector3(x + 50 * (i), 0f, -3.227374f);
-                Quaternion nothing = Quaternion.identity;
+                Vector3 position = new Vector3(-80 + 50 * i, 0f, -3.227374f);
                 GameObject prefabWithImage = (i > trueScore - 1) ? starInactive : starActive;
-                GameObject obj = Instantiate(prefabWithImage, position, nothing) as GameObject;
+                GameObject obj = Instantiate(prefabWithImage, position, Quaternion.identity);
                 obj.transform.SetParent(parents[j], false);
 
             }
