@@ -19,7 +19,7 @@ public class Lives : MonoBehaviour
 
         int lives = PlayerPrefs.GetInt("lives");
        
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < iconList.Length; i++)
         {
             // Icons sit 30 units apart starting at 15, so icon 3 is at x 105. SetParent with false
             // keeps these as local values under this object.
@@ -41,7 +41,7 @@ public class Lives : MonoBehaviour
     {
         if (displayedLives != PlayerPrefs.GetInt("lives"))
         {
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < iconList.Length; i++)
             {
                 if (i < PlayerPrefs.GetInt("lives"))
                 {

@@ -84,7 +84,7 @@ public class Win : MonoBehaviour
             float.Parse((PlayerPrefs.GetInt("forestCoins") * 0.925f + PlayerPrefs.GetInt("forestLives") * 7).ToString("F0"), CultureInfo.InvariantCulture.NumberFormat)
         };
 
-        for (int j = 0; j < 3; j++)
+        for (int j = 0; j < parents.Count; j++)
         {
             double trueScore = Math.Floor(section_scores[j] / 20);
             percentageList[j].text = section_scores[j] + "%";
