@@ -15,13 +15,13 @@ using UnityEngine;
 
     void Start()
     {
-        float height = topRightBorder.position.x - bottomLeftBorder.position.x;
+        float levelWidth = topRightBorder.position.x - bottomLeftBorder.position.x;
         float camHeight = Camera.main.orthographicSize * 2f;
         // Visible width is height times screen aspect: size 5 on a 16:9 screen gives 10 by about
         // 17.8.
         float camWidth = camHeight * Screen.width / Screen.height;
 
-        if (height < camWidth)
+        if (levelWidth < camWidth)
         {
             onlyY = true;
         }

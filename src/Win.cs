@@ -86,12 +86,12 @@ public class Win : MonoBehaviour
 
         for (int j = 0; j < parents.Count; j++)
         {
-            double trueScore = Math.Floor(section_scores[j] / 20);
+            double activeStars = Math.Floor(section_scores[j] / 20);
             percentageList[j].text = section_scores[j] + "%";
             for (int i = 0; i < 5; i++)
             {
                 Vector3 position = new Vector3(-80 + 50 * i, 0f, -3.227374f);
-                GameObject prefabWithImage = (i > trueScore - 1) ? starInactive : starActive;
+                GameObject prefabWithImage = (i > activeStars - 1) ? starInactive : starActive;
                 GameObject obj = Instantiate(prefabWithImage, position, Quaternion.identity);
                 obj.transform.SetParent(parents[j], false);
 

@@ -15,19 +15,19 @@ public class scaleBackground : MonoBehaviour
         Vector3 scale = new Vector3(1, 1, 1);
         if (keepAspect)
         {
-            Vector2 cameraRatio = new Vector2(width / height, height / width);
+            Vector2 spriteRatio = new Vector2(width / height, height / width);
             if (worldScreenWidth / width > worldScreenHeight / height)
             {
                 //This sprite fits more in width than height, when proportionality applied -> Make the actual width the max width, 
                 // and set the real height at maxWidth/width size
                 scale.x = worldScreenWidth / width;
-                scale.y = scale.x * cameraRatio.y;
+                scale.y = scale.x * spriteRatio.y;
             }
             else
             {
                 //Same as above, but with sprite more fit in height
                 scale.y = worldScreenHeight / height;
-                scale.x = scale.y * cameraRatio.x;
+                scale.x = scale.y * spriteRatio.x;
             }
         }
         else
